@@ -67,7 +67,15 @@ namespace Updater.Controls
             var webBrowser = dependencyObject as WebBrowser;
             if (webBrowser != null)
             {
-                webBrowser.NavigateToString(e.NewValue.ToString());
+                var html = e.NewValue as string;
+                if (string.IsNullOrEmpty(html))
+                {
+                    webBrowser.Source = null;
+                }
+                else
+                {
+                    webBrowser.NavigateToString(html);
+                }
             }
         }
     }

@@ -17,6 +17,8 @@ namespace Updater.Models
         {
             var worker = new BackgroundWorker();
             var New = string.Empty;
+            var jsonObj = string.Empty;
+            Exception error = null;
             worker.DoWork += (q, w) => {
                 try
                 {
@@ -24,7 +26,7 @@ namespace Updater.Models
                     {
                         wc.Encoding = Encoding.UTF8;
                        
-                            var str = wc.DownloadString( string.Format("http://updates.example/{0}/{0}.txt", name));
+                            var str = wc.DownloadString( string.Format("https://updates.example/{0}/{0}.txt", name));
                             if (!string.IsNullOrEmpty(str))
                             {
                                 var l = str.Split(new[] {Environment.NewLine}, StringSplitOptions.RemoveEmptyEntries);
@@ -32,58 +34,63 @@ namespace Updater.Models
                                 if (version < b)
                                 {
                                 
-                                    New = wc.DownloadString(string.Format("http://updates.example/{0}/{0}New.txt",name));
+                                    New = wc.DownloadString(string.Format("https://updates.example/{0}/{0}New.txt",name));
+                                    if (New.Length > 0)
+                                    {
+                                        jsonObj = wc.DownloadString("https://updates.example/json.txt").Trim();
+                                    }
                                 
                              
                             }
                         }
                     }
                 }
-                catch
+                catch (Exception e)
                 {
-
+                    error = e;
                 }
                
             };
             worker.RunWorkerCompleted +=  delegate(object q, RunWorkerCompletedEventArgs w) {
 
-                if (New.Length > 0)
+                if (error == null && New.Length > 0)
                 {
 
-                    using (var wc = new WebClient { Encoding = Encoding.UTF8 })
+                    var u = JsonConvert.DeserializeObject<UpdateViewModel>(jsonObj);
+                    var update = new UpdaterWindow();
+                    var updateViewModel = new UpdateViewModel(
+                            new System.Collections.ObjectModel.ObservableCollection<DescriptionUpdate>(
+
+                                u.UpdateList.Where(c => c.NameProgram == name)),
+                            u.UrlAdvertisement, u.WidthWebBrowser, version.ToString()
+
+                        );
+
+                   
+                    update.DataContext = updateViewModel;
+                    var myWindow = new Window { Title = "Обновление программ", Content = update, Height = 600, Width = 800 };
+                    var result = myWindow.ShowDialog();
+                    if (!result.GetValueOrDefault() && result.HasValue)
                     {
-                        var jsonObj = wc.DownloadString("http://updates.example/json.txt").Trim();
-                        var u = JsonConvert.DeserializeObject<UpdateViewModel>(jsonObj);
-                        var update = new UpdaterWindow();
-                        var updateViewModel = new UpdateViewModel(
-                                new System.Collections.ObjectModel.ObservableCollection<DescriptionUpdate>(
-
-                                    u.UpdateList.Where(c => c.NameProgram == name)),
-                                u.UrlAdvertisement, u.WidthWebBrowser, version.ToString()
-
-                            );
-
-                       
-                        update.DataContext = updateViewModel;
-                        var myWindow = new Window { Title = "Обновление программ", Content = update, Height = 600, Width = 800 };
-                        var result = myWindow.ShowDialog();
-                        if (!result.GetValueOrDefault() && result.HasValue)
+                        try
                         {
-                            try
+                            if (System.Windows.Application.Current != null)
                             {
-                                if (System.Windows.Application.Current != null)
-                                {
-                                    System.Windows.Application.Current.Dispatcher.Invoke(
-                                        System.Windows.Application.Current.Shutdown);
-                                }
+                                System.Windows.Application.Current.Dispatcher.Invoke(
+                                    System.Windows.Application.Current.Shutdown);
                             }
-                            catch { }
                         }
+                        catch { }
                     }
                 }
                 else
                 {
-                    if (isExplicit)
+                    if (isExplicit && error != null)
+                    {
+                        System.Windows.Forms.MessageBox.Show("Не удалось проверить обновления: " + error.Message, name,
+                            System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                    }
+                    else if (isExplicit)
                     {
                         
                     

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Linq;
@@ -99,6 +100,7 @@ namespace Updater.ViewModels
 
         private void Update(DescriptionUpdate progarm,string version)
         {
+            var moved = new List<string>();
             try
             {
                 using (var wc = new WebClient())
@@ -109,7 +111,11 @@ namespace Updater.ViewModels
                         if (progarm.FileToUpdate.Count > 0)
                         {
                             var targetPaths = progarm.FileToUpdate.Select(GetTargetPath).ToList();
-                            if (!File.Exists(string.Format("{0}{1}.dat", "settings.dat", version)))
+                            if (!progarm.UrlUpdate.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+                            {
+                                throw new InvalidOperationException(string.Format("Update address '{0}' is not HTTPS.", progarm.UrlUpdate));
+                            }
+                            if (File.Exists("settings.dat") && !File.Exists(string.Format("{0}{1}.dat", "settings.dat", version)))
                             {
                                 File.Copy("settings.dat", string.Format("{0}{1}.dat", "settings.dat", version));
                             }
@@ -128,10 +134,12 @@ namespace Updater.ViewModels
                                             File.Delete(string.Format("{0}.old", path));
                                             File.Move(path, string.Format("{0}.old", path));
                                     }
+                                    moved.Add(path);
                                 }
                                 wc.DownloadFile(string.Format("{0}/{1}", progarm.UrlUpdate, progarm.FileToUpdate[i]),
                                     targetPaths[i]);
                             }
+                            moved.Clear();
 
 
                             Process.Start(new ProcessStartInfo
@@ -150,6 +158,13 @@ namespace Updater.ViewModels
             }
             catch (Exception e)
             {
+                foreach (var path in moved)
+                {
+                    File.Delete(path);
+                    File.Move(string.Format("{0}.old", path), path);
+                }
+                MessageBox.Show(string.Format("Не удалось обновить {0}: {1}", progarm.NameProgram, e.Message), progarm.NameProgram,
+                    MessageBoxButton.OK, MessageBoxImage.Error);
                 var ex = new GATrack(progarm.NameProgram, "YOUR_TRACKING_ID", "", "updates.example");
                 ex.Error(e);
             }
