@@ -98,7 +98,7 @@ namespace Updater.ViewModels
             return fullPath;
         }
 
-        private void Update(DescriptionUpdate progarm,string version)
+        private void Update(DescriptionUpdate program,string version)
         {
             var moved = new List<string>();
             try
@@ -108,18 +108,18 @@ namespace Updater.ViewModels
 
                     
                         
-                        if (progarm.FileToUpdate.Count > 0)
+                        if (program.FileToUpdate.Count > 0)
                         {
-                            var targetPaths = progarm.FileToUpdate.Select(GetTargetPath).ToList();
-                            if (!progarm.UrlUpdate.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+                            var targetPaths = program.FileToUpdate.Select(GetTargetPath).ToList();
+                            if (!program.UrlUpdate.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                             {
-                                throw new InvalidOperationException(string.Format("Update address '{0}' is not HTTPS.", progarm.UrlUpdate));
+                                throw new InvalidOperationException(string.Format("Update address '{0}' is not HTTPS.", program.UrlUpdate));
                             }
                             if (File.Exists("settings.dat") && !File.Exists(string.Format("{0}{1}.dat", "settings.dat", version)))
                             {
                                 File.Copy("settings.dat", string.Format("{0}{1}.dat", "settings.dat", version));
                             }
-                            for (var i = 0; i < progarm.FileToUpdate.Count; i++)
+                            for (var i = 0; i < program.FileToUpdate.Count; i++)
                             {
                                 var path = targetPaths[i];
                                 if (File.Exists(path))
@@ -136,7 +136,7 @@ namespace Updater.ViewModels
                                     }
                                     moved.Add(path);
                                 }
-                                wc.DownloadFile(string.Format("{0}/{1}", progarm.UrlUpdate, progarm.FileToUpdate[i]),
+                                wc.DownloadFile(string.Format("{0}/{1}", program.UrlUpdate, program.FileToUpdate[i]),
                                     targetPaths[i]);
                             }
                             moved.Clear();
@@ -148,8 +148,8 @@ namespace Updater.ViewModels
                                 WorkingDirectory = ApplicationPath,
                                 FileName = targetPaths[0]
                             });
-                            var e = new GATrack(progarm.NameProgram, "YOUR_TRACKING_ID", "", "updates.example");
-                            e.Setup(Setup.Setup);
+                            var tracker = new GATrack(program.NameProgram, "YOUR_TRACKING_ID", "", "updates.example");
+                            tracker.Setup(Setup.Setup);
 
                         }
                        
@@ -163,10 +163,10 @@ namespace Updater.ViewModels
                     File.Delete(path);
                     File.Move(string.Format("{0}.old", path), path);
                 }
-                MessageBox.Show(string.Format("Не удалось обновить {0}: {1}", progarm.NameProgram, e.Message), progarm.NameProgram,
+                MessageBox.Show(string.Format("Не удалось обновить {0}: {1}", program.NameProgram, e.Message), program.NameProgram,
                     MessageBoxButton.OK, MessageBoxImage.Error);
-                var ex = new GATrack(progarm.NameProgram, "YOUR_TRACKING_ID", "", "updates.example");
-                ex.Error(e);
+                var tracker = new GATrack(program.NameProgram, "YOUR_TRACKING_ID", "", "updates.example");
+                tracker.Error(e);
             }
         }
 
