@@ -16,10 +16,10 @@ namespace Updater.Models
 
         {
             var worker = new BackgroundWorker();
-            var New = string.Empty;
-            var jsonObj = string.Empty;
+            var newText = string.Empty;
+            var json = string.Empty;
             Exception error = null;
-            worker.DoWork += (q, w) => {
+            worker.DoWork += (sender, args) => {
                 try
                 {
                     using( var wc = new WebClient())
@@ -29,15 +29,15 @@ namespace Updater.Models
                             var str = wc.DownloadString( string.Format("https://updates.example/{0}/{0}.txt", name));
                             if (!string.IsNullOrEmpty(str))
                             {
-                                var l = str.Split(new[] {Environment.NewLine}, StringSplitOptions.RemoveEmptyEntries);
-                                var b = new Version(l[0]);
-                                if (version < b)
+                                var lines = str.Split(new[] {Environment.NewLine}, StringSplitOptions.RemoveEmptyEntries);
+                                var latestVersion = new Version(lines[0]);
+                                if (version < latestVersion)
                                 {
                                 
-                                    New = wc.DownloadString(string.Format("https://updates.example/{0}/{0}New.txt",name));
-                                    if (New.Length > 0)
+                                    newText = wc.DownloadString(string.Format("https://updates.example/{0}/{0}New.txt",name));
+                                    if (newText.Length > 0)
                                     {
-                                        jsonObj = wc.DownloadString("https://updates.example/json.txt").Trim();
+                                        json = wc.DownloadString("https://updates.example/json.txt").Trim();
                                     }
                                 
                              
@@ -51,18 +51,18 @@ namespace Updater.Models
                 }
                
             };
-            worker.RunWorkerCompleted +=  delegate(object q, RunWorkerCompletedEventArgs w) {
+            worker.RunWorkerCompleted +=  delegate(object sender, RunWorkerCompletedEventArgs args) {
 
-                if (error == null && New.Length > 0)
+                if (error == null && newText.Length > 0)
                 {
 
-                    var u = JsonConvert.DeserializeObject<UpdateViewModel>(jsonObj);
+                    var updates = JsonConvert.DeserializeObject<UpdateViewModel>(json);
                     var update = new UpdaterWindow();
                     var updateViewModel = new UpdateViewModel(
                             new System.Collections.ObjectModel.ObservableCollection<DescriptionUpdate>(
 
-                                u.UpdateList.Where(c => c.NameProgram == name)),
-                            u.UrlAdvertisement, u.WidthWebBrowser, version.ToString()
+                                updates.UpdateList.Where(c => c.NameProgram == name)),
+                            updates.UrlAdvertisement, updates.WidthWebBrowser, version.ToString()
 
                         );
 
@@ -70,7 +70,7 @@ namespace Updater.Models
                     update.DataContext = updateViewModel;
                     var myWindow = new Window { Title = "Обновление программ", Content = update, Height = 600, Width = 800 };
                     var result = myWindow.ShowDialog();
-                    if (!result.GetValueOrDefault() && result.HasValue)
+                    if (result == false)
                     {
                         try
                         {
