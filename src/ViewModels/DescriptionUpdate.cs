@@ -47,11 +47,11 @@ namespace Updater.ViewModels
         {
             get
             {
-                return _isVisibleCommand??(_isVisibleCommand= new RelayCommand(OnOpenCommand));
+                return _isVisibleCommand??(_isVisibleCommand= new RelayCommand(OnIsVisibleCommand));
             }
         }
 
-        private void OnOpenCommand()
+        private void OnIsVisibleCommand()
         {
 
             IsVisible = IsVisible == Visibility.Collapsed ? Visibility.Visible : Visibility.Collapsed;
